@@ -13,7 +13,7 @@ using System.Globalization;
 using System.Threading;
 using System.IO.Compression;
 using System.Linq;
-using USDKDotNet.Libs;
+using static USDKDotNet.Libs;
 using System.Collections.Concurrent;
 
 namespace OnyxSdkProxy

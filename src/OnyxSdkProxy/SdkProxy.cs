@@ -149,7 +149,7 @@ namespace OnyxSdkProxy
         public void Release()
         {
             // Release the USDK.dll
-            if (m_client != null)
+            if (m_serviceHost != null)
             {
                 Libs.OnyxLibUnInitialize();
             }
