@@ -267,21 +267,22 @@ namespace OnyxSdkProxy
                 if (File.Exists(csPath))
                 {
                     String text;
-                    StreamReader readerCS = new StreamReader(csPath);
-                    while ((text = readerCS.ReadLine()) != null)
+                    using (StreamReader readerCS = new StreamReader(csPath))
                     {
-                        RuntimeLogItem aLogItem = new RuntimeLogItem();
-                        if (aLogItem.Import(text))
+                        while ((text = readerCS.ReadLine()) != null)
                         {
-                            m_vAllLog.AddLast(aLogItem);
-                        }
-                        else
-                        {
-                            // Some line wrong
-                            m_bLoadException = true;
+                            RuntimeLogItem aLogItem = new RuntimeLogItem();
+                            if (aLogItem.Import(text))
+                            {
+                                m_vAllLog.AddLast(aLogItem);
+                            }
+                            else
+                            {
+                                // Some line wrong
+                                m_bLoadException = true;
+                            }
                         }
                     }
-                    readerCS.Close();
 
                     CheckSize();
                 }
@@ -359,12 +360,13 @@ namespace OnyxSdkProxy
         {
             try
             {
-                StreamWriter sw = new StreamWriter(m_logFilePath, bAppend);
-                for (LinkedListNode<RuntimeLogItem> lln = vLogs.First; lln != null; lln = lln.Next)
+                using (StreamWriter sw = new StreamWriter(m_logFilePath, bAppend))
                 {
-                    sw.WriteLine(lln.Value.Export());
+                    for (LinkedListNode<RuntimeLogItem> lln = vLogs.First; lln != null; lln = lln.Next)
+                    {
+                        sw.WriteLine(lln.Value.Export());
+                    }
                 }
-                sw.Close();
             }
             catch (Exception ex)
             {
@@ -400,7 +402,7 @@ namespace OnyxSdkProxy
 
         /// <summary>
         /// Reads any log file into vOutput, skipping lines that fail to parse. Unlike the private
-        /// overload it does not take _accessKey.
+        /// overload it does not take _accessKey while it reads.
         /// </summary>
         public void LoadLogFile(String csPath, List<RuntimeLogItem> vOutput)
         {
@@ -410,21 +412,22 @@ namespace OnyxSdkProxy
                 if (File.Exists(csPath))
                 {
                     String text;
-                    StreamReader readerCS = new StreamReader(csPath);
-                    while ((text = readerCS.ReadLine()) != null)
+                    using (StreamReader readerCS = new StreamReader(csPath))
                     {
-                        RuntimeLogItem aLogItem = new RuntimeLogItem();
-                        if (aLogItem.Import(text))
+                        while ((text = readerCS.ReadLine()) != null)
                         {
-                            vOutput.Add(aLogItem);
+                            RuntimeLogItem aLogItem = new RuntimeLogItem();
+                            if (aLogItem.Import(text))
+                            {
+                                vOutput.Add(aLogItem);
+                            }
                         }
                     }
-                    readerCS.Close();
                 }
             }
             catch (Exception ex)
             {
-                _Log(LogStatus.Exception, "Parse log file failed. " + ex.Message);
+                Log(LogStatus.Exception, "Parse log file failed. " + ex.Message);
             }
         }
 

@@ -16,6 +16,7 @@ namespace OnyxSdkProxy
 
         private ServiceHost m_serviceHost;
         private IonyxSdk m_client;
+        private ChannelFactory<IonyxSdk> m_factory;
 
         private string ServiceUri = "net.pipe://localhost/onyx_sdk";
 
@@ -111,6 +112,7 @@ namespace OnyxSdkProxy
                 catch (Exception ex)
                 {
                     OnyxSdkProxyLog.Instance.Exception("Connect SDK service interface error, ", ex);
+                    return false;
                 }
 
                 return true;
@@ -120,9 +122,11 @@ namespace OnyxSdkProxy
         //------------------------------------------------------
         private void ConnectService()
         {
-            ChannelFactory<IonyxSdk> f = new ChannelFactory<IonyxSdk>(new NetNamedPipeBinding { ReceiveTimeout = TimeSpan.MaxValue });
+            if (m_factory != null)
+                m_factory.Abort();
+            m_factory = new ChannelFactory<IonyxSdk>(new NetNamedPipeBinding { ReceiveTimeout = TimeSpan.MaxValue });
             EndpointAddress ep = new EndpointAddress(ServiceUri);
-            m_client = f.CreateChannel(ep);
+            m_client = m_factory.CreateChannel(ep);
             OnyxSdkProxyLog.Instance.Log(LogStatus.Success, "Succeed to Binding Onyx SDK Net Named Pipe");
         }
 
@@ -148,16 +152,19 @@ namespace OnyxSdkProxy
         //------------------------------------------------------
         public void Release()
         {
-            // Release the USDK.dll
-            if (m_serviceHost != null)
+            lock (_operateKey)
             {
-                Libs.OnyxLibUnInitialize();
-            }
+                // Release the USDK.dll
+                if (m_serviceHost != null)
+                {
+                    Libs.OnyxLibUnInitialize();
+                }
 
-            if (m_serviceHost != null)
-                m_serviceHost.Close();
-            m_client = null;
-            m_serviceHost = null;
+                if (m_serviceHost != null)
+                    m_serviceHost.Close();
+                m_client = null;
+                m_serviceHost = null;
+            }
         }
 
         //------------------------------------------------------

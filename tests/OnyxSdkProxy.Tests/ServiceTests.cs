@@ -200,5 +200,12 @@ namespace OnyxSdkProxy.Tests
             Assert.Equal("OX-100", value.ToString());
             Assert.Equal(OnyxApiStatus.STATUS_LIBRARY_UNINITIALIZED, m_service.OnyxBoardGetString(FUNCID_BOARD.FUNCID_BOARD_ID, out value));
         }
+
+        [Fact]
+        public void ConnectionCheckFailsWhenNoChannelCanBeMade()
+        {
+            Assert.False(SdkProxy.Instance.CheckConnectionValid());
+            Assert.Null(SdkProxy.Instance.Channel);
+        }
     }
 }
