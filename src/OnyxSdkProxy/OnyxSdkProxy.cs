@@ -55,7 +55,7 @@ namespace OnyxSdkProxy
         /// <summary>
         /// Sixty days; this class never reads it.
         /// </summary>
-        private TimeSpan m_logLimitTime = new TimeSpan(60, 0, 0, 0);
+        private TimeSpan m_logLimitTime = new TimeSpan(Constants.LogTimeLimit, 0, 0, 0);
         private bool m_bLoadException;
         #endregion
 
@@ -137,9 +137,9 @@ namespace OnyxSdkProxy
         private void CheckSize()
         {
             // runtime log limit count
-            if (m_vAllLog.Count > 50000)
+            if (m_vAllLog.Count > Constants.LogItemLimit)
             {
-                int nDiff = m_vAllLog.Count - 50000;
+                int nDiff = m_vAllLog.Count - Constants.LogItemLimit;
 
                 for (int nIdx = 0; nIdx < nDiff; nIdx++)
                 {
@@ -147,9 +147,9 @@ namespace OnyxSdkProxy
                 }
             }
 
-            if (m_vUnSavedLog.Count > 50000)
+            if (m_vUnSavedLog.Count > Constants.LogItemLimit)
             {
-                int nDiff = m_vUnSavedLog.Count - 50000;
+                int nDiff = m_vUnSavedLog.Count - Constants.LogItemLimit;
                 for (int nIdx = 0; nIdx < nDiff; nIdx++)
                 {
                     m_vUnSavedLog.RemoveFirst();
@@ -329,7 +329,7 @@ namespace OnyxSdkProxy
                     m_bLoadException = false;
                     WriteLogFile(m_vAllLog, false);
                 }
-                else if (m_vAllLog.Count >= 50000)
+                else if (m_vAllLog.Count >= Constants.LogItemLimit)
                 {
                     // Limit
                     int nDiff = m_vAllLog.Count - 25000;

@@ -20,7 +20,7 @@ namespace OnyxSdkProxy
         public OnyxApiStatus OnyxGetLastError(out System.Text.StringBuilder output)
         {
             OnyxApiStatus status = OnyxApiStatus.STATUS_UNKNOWN;
-            output = new System.Text.StringBuilder(Constants.MaxSDKMessage); ;
+            output = new System.Text.StringBuilder(Constants.MaxSDKMessage);
 
             try
             {
