@@ -158,10 +158,8 @@ namespace OnyxSdkProxy
                 if (m_serviceHost != null)
                 {
                     Libs.OnyxLibUnInitialize();
-                }
-
-                if (m_serviceHost != null)
                     m_serviceHost.Close();
+                }
                 m_client = null;
                 m_serviceHost = null;
             }
